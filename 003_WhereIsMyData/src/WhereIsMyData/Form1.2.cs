@@ -76,6 +76,7 @@ namespace WhereIsMyData
             this.olvSearchAge = new BrightIdeasSoftware.OLVColumn();
             this.txtSearch = new System.Windows.Forms.TextBox();
             this.lblSearch = new System.Windows.Forms.Label();
+            this.btnSearch = new System.Windows.Forms.Button();
             this.autoExecTimer = new System.Windows.Forms.Timer(this.components);
             this.menuStrip1.SuspendLayout();
             this.tabPage2.SuspendLayout();
@@ -459,6 +460,7 @@ namespace WhereIsMyData
             // tabPage5
             // 
             this.tabPage5.Controls.Add(this.olvSearch);
+            this.tabPage5.Controls.Add(this.btnSearch);
             this.tabPage5.Controls.Add(this.txtSearch);
             this.tabPage5.Controls.Add(this.lblSearch);
             this.tabPage5.ImageKey = "find_16";
@@ -515,7 +517,7 @@ namespace WhereIsMyData
             | System.Windows.Forms.AnchorStyles.Right)));
             this.txtSearch.Location = new System.Drawing.Point(65, 10);
             this.txtSearch.Name = "txtSearch";
-            this.txtSearch.Size = new System.Drawing.Size(315, 20);
+            this.txtSearch.Size = new System.Drawing.Size(234, 20);
             this.txtSearch.TabIndex = 1;
             this.txtSearch.TextChanged += new System.EventHandler(this.txtSearch_TextChanged);
             // 
@@ -527,6 +529,17 @@ namespace WhereIsMyData
             this.lblSearch.Size = new System.Drawing.Size(56, 13);
             this.lblSearch.TabIndex = 0;
             this.lblSearch.Text = "Search for";
+            // 
+            // btnSearch
+            // 
+            this.btnSearch.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.btnSearch.Location = new System.Drawing.Point(305, 8);
+            this.btnSearch.Name = "btnSearch";
+            this.btnSearch.Size = new System.Drawing.Size(75, 23);
+            this.btnSearch.TabIndex = 2;
+            this.btnSearch.Text = "Search";
+            this.btnSearch.UseVisualStyleBackColor = true;
+            this.btnSearch.Click += new System.EventHandler(this.btnSearch_Click);
             // 
             // autoExecTimer
             // 
@@ -637,6 +650,7 @@ namespace WhereIsMyData
         private BrightIdeasSoftware.OLVColumn olvSearchPath;
         private System.Windows.Forms.TextBox txtSearch;
         private System.Windows.Forms.Label lblSearch;
+        private System.Windows.Forms.Button btnSearch;
         private BrightIdeasSoftware.OLVColumn olvSearchSize;
         private BrightIdeasSoftware.OLVColumn olvSearchAge;
     }

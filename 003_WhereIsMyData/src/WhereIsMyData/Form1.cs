@@ -394,7 +394,7 @@ namespace WhereIsMyData
         {
             // Divides by 1024 per step. Values under 10 keep one decimal, so 1536 bytes shows as
             // "1.5 KB" and 2,000,000 bytes as "1.9 MB".
-            string[] units = { " KB", " MB", " GB", " PB" };
+            string[] units = { " KB", " MB", " GB", " TB", " PB" };
 
             if (bytes < 1024)
                 return bytes.ToString() + " B";
@@ -504,7 +504,10 @@ namespace WhereIsMyData
                 DirListItem d = FindDirListItemUnderMouse(selectedFolder, pos, level);
                 if (d != null)
                 {
-                    pictureToolTip.SetToolTip(picture, d.Name + " (" + FormatFileSize(d.Length) + ")");
+                    // The same text is not set again: under Mono every SetToolTip restarts the
+                    // tooltip's delay, so a tip set on each tick would never show.
+                    string tip = d.Name + " (" + FormatFileSize(d.Length) + ")";
+                    if (pictureToolTip.GetToolTip(picture) != tip) pictureToolTip.SetToolTip(picture, tip);
                     hoverFolder = d;
                 }
                 else
@@ -681,6 +684,7 @@ namespace WhereIsMyData
         private void bgScan_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             this.cancelScanLink.Visible = false;
+            this.picture.Invalidate();
             UpdateListViews();
 
             if (e.Cancelled)

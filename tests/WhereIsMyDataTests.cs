@@ -1,0 +1,194 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using BrightIdeasSoftware;
+using WhereIsMyData;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Each test runs WhereIsMyData's Program.Main as a user starts it (under xvfb-run) and works
+    /// its window through its controls.
+    /// </summary>
+    public class WhereIsMyDataTests : IDisposable
+    {
+        private readonly Fixture f = new Fixture();
+
+        public void Dispose()
+        {
+            f.Dispose();
+        }
+
+        private static string PathText(Form1 form)
+        {
+            return Gui.Field<TextBox>(form, "txtPath").Text;
+        }
+
+        [Fact]
+        public void MainWindowOpensWithItsMenuButtonsAndTabs()
+        {
+            List<string> tabs = null, menu = null;
+            bool buttons = false;
+            List<string> messages = Gui.Run(new string[0], delegate (Form1 form)
+            {
+                tabs = Gui.Field<TabControl>(form, "tabControl1").TabPages.Cast<TabPage>().Select(t => t.Text).ToList();
+                menu = Gui.Field<MenuStrip>(form, "menuStrip1").Items.Cast<ToolStripItem>().Select(i => i.Text).ToList();
+                buttons = Gui.Field<Button>(form, "btnUp").Visible && Gui.Field<Button>(form, "btnHome").Visible;
+            });
+            Assert.Empty(messages);
+            Assert.Equal(new[] { "Chart", "Tree", "Errors", "File types", "Find" }, tabs);
+            Assert.Equal(new[] { "File", "Scan", "Help" }, menu);
+            Assert.True(buttons);
+        }
+
+        [Fact]
+        public void HelpOptionsShowTheCommandLineHelp()
+        {
+            foreach (string option in new[] { "/?", "/h", "-H" })
+            {
+                List<string> messages = Gui.Run(new[] { option });
+                Assert.Single(messages);
+                Assert.StartsWith("\r\nWIMD command line options:", messages[0]);
+            }
+        }
+
+        [Fact]
+        public void ScanOfAFolderFillsTheTreeAndFileTypes()
+        {
+            List<string> tree = null, types = null, errors = null;
+            Gui.Run(new[] { f.Scan }, delegate (Form1 form)
+            {
+                Gui.WaitForScan(form);
+                tree = Gui.Rows(form, "treeListView1");
+                types = Gui.Rows(form, "fileTypeListView");
+                errors = Gui.Rows(form, "errorListView");
+            });
+            Assert.Equal(new[] { "scan | 2.9 KB | 0 minutes | " }, tree);
+            Assert.Equal(new[] { ".bin | 2.9 KB | 1", ".log | 10 B | 1", ".txt | 5 B | 1", "<No extention> | 1 B | 1" }, types);
+            Assert.Empty(errors);
+        }
+
+        [Fact]
+        public void ScanOfADriveShowsItsStatusAndCancelStopsIt()
+        {
+            string status = "";
+            List<string> messages = Gui.Run(new string[0], delegate (Form1 form)
+            {
+                ToolStripMenuItem scan = Gui.Field<ToolStripMenuItem>(form, "scanToolStripMenuItem");
+                ToolStripItem root = scan.DropDownItems.Cast<ToolStripItem>().First(i => i.Text == "/");
+                // A drive that is gone by the time it is chosen.
+                Gui.Call(form, "scanDriveToolStripMenuItem_Click", new ToolStripMenuItem(Path.Combine(f.Dir, "gone")), EventArgs.Empty);
+                root.PerformClick();
+                Gui.WaitFor(() => (status = Gui.Field<Label>(form, "statusLabel").Text) == "Scanning...");
+                root.PerformClick();
+                Assert.Equal("/", PathText(form));
+                Gui.Field<LinkLabel>(form, "cancelScanLink").Select();
+                Gui.Call(Gui.Field<LinkLabel>(form, "cancelScanLink"), "OnLinkClicked", new LinkLabelLinkClickedEventArgs(null));
+                Gui.WaitForScan(form);
+                Gui.Wait(300);
+            });
+            Assert.Equal(new[] { "Can not find directory.", "Scan is already in progress.", "Scanning was interrupted!" }, messages);
+            Assert.Equal("Scanning...", status);
+        }
+
+        [Fact]
+        public void ChartSegmentsShowTheirSizeAndAClickSelectsThem()
+        {
+            string tip = null;
+            List<string> path = new List<string>();
+            Gui.Run(new[] { f.Scan }, delegate (Form1 form)
+            {
+                Gui.WaitForScan(form);
+                PictureBox picture = Gui.Field<PictureBox>(form, "picture");
+                // A point in the first ring, just past 3 o'clock: the first child, docs.
+                MouseEventArgs at = new MouseEventArgs(MouseButtons.Left, 1, picture.Width / 2 + 100, picture.Height / 2 + 2, 0);
+                Gui.Call(picture, "OnMouseMove", at);
+                Gui.Wait(400);
+                tip = Gui.Field<ToolTip>(form, "pictureToolTip").GetToolTip(picture);
+                Gui.Call(picture, "OnClick", at);
+                path.Add(PathText(form));
+                Gui.Field<Button>(form, "btnUp").PerformClick();
+                path.Add(PathText(form));
+                Gui.Call(picture, "OnClick", at);
+                Gui.Field<Button>(form, "btnHome").PerformClick();
+                path.Add(PathText(form));
+            });
+            Assert.Equal("docs (15 B)", tip);
+            Assert.Equal(new[] { "docs", "scan", "scan" }, path);
+        }
+
+        [Fact]
+        public void TreeFoldersExpandAndADoubleClickSelectsTheItem()
+        {
+            List<string> expanded = null, collapsed = null, selected = null;
+            Gui.Run(new[] { f.Scan }, delegate (Form1 form)
+            {
+                Gui.WaitForScan(form);
+                Gui.Field<TabControl>(form, "tabControl1").SelectedIndex = 1;
+                ListView tree = Gui.Field<ListView>(form, "treeListView1");
+                tree.SelectedIndices.Add(0);
+                Gui.Call(tree, "OnKeyDown", new KeyEventArgs(Keys.Right));
+                expanded = Gui.Rows(form, "treeListView1");
+                Gui.Call(tree, "OnKeyDown", new KeyEventArgs(Keys.Left));
+                collapsed = Gui.Rows(form, "treeListView1");
+                Gui.Call(tree, "OnKeyDown", new KeyEventArgs(Keys.Right));
+                tree.SelectedIndices.Clear();
+                tree.SelectedIndices.Add(expanded.FindIndex(r => r.StartsWith("docs ")));
+                Gui.Call(tree, "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, 5, 5, 0));
+                selected = Gui.Rows(form, "treeListView1");
+            });
+            Assert.Equal("scan | 2.9 KB | 0 minutes | ", expanded[0]);
+            Assert.Equal(new[] { "big.bin | 2.9 KB | 0 minutes | ", "docs | 15 B | 0 minutes | ", "locked |  |  | ", "noext | 1 B | 0 minutes | " },
+                expanded.Skip(1).OrderBy(r => r));
+            Assert.Equal(expanded.Take(1), collapsed);
+            Assert.Equal(new[] { "docs | 15 B | 0 minutes | " }, selected);
+        }
+
+        [Fact]
+        public void AWimdScanFileOpensWithItsTreeAndErrors()
+        {
+            f.Sh("chmod 000 scan/locked");
+            f.Mono("WimdScan.exe", "scan scan.wimd");
+            List<string> tree = null, errors = null;
+            Gui.Run(new[] { Path.Combine(f.Dir, "scan.wimd") }, delegate (Form1 form)
+            {
+                Gui.WaitFor(() => Gui.Rows(form, "errorListView").Count > 0);
+                tree = Gui.Rows(form, "treeListView1");
+                errors = Gui.Rows(form, "errorListView");
+            });
+            Assert.Equal(new[] { "scan | 2.9 KB | 0 minutes | 1" }, tree);
+            Assert.Equal(new[] { "scan/locked | System.UnauthorizedAccessException Access to the path '" + f.Scan + "/locked' is denied." }, errors);
+        }
+
+        [Fact]
+        public void FindSearchesFromThreeTypedCharactersOrWithTheButton()
+        {
+            f.Sh("mkdir scan/many && cd scan/many && touch f{1..150}");
+            List<string> two = null, three = null, button = null, many = null;
+            Gui.Run(new[] { f.Scan }, delegate (Form1 form)
+            {
+                Gui.WaitForScan(form);
+                Gui.Field<TabControl>(form, "tabControl1").SelectedIndex = 4;
+                TextBox search = Gui.Field<TextBox>(form, "txtSearch");
+                search.Text = "do";
+                two = Gui.Rows(form, "olvSearch");
+                search.Text = "doc";
+                three = Gui.Rows(form, "olvSearch");
+                search.Text = "a";
+                Gui.Field<Button>(form, "btnSearch").PerformClick();
+                button = Gui.Rows(form, "olvSearch");
+                search.Text = "f";
+                Gui.Field<Button>(form, "btnSearch").PerformClick();
+                many = Gui.Rows(form, "olvSearch");
+            });
+            Assert.Empty(two);
+            Assert.StartsWith(f.Scan + "/docs | 15 B | ", three.Single());
+            Assert.Equal(new[] { f.Scan, f.Scan + "/docs/a.txt", f.Scan + "/many" }, button.Select(r => r.Split('|')[0].Trim()).OrderBy(p => p));
+            Assert.Equal(101, many.Count);
+        }
+    }
+}
