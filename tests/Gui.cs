@@ -103,8 +103,9 @@ namespace Tests
 
         public static void WaitForScan(Form1 form)
         {
-            WaitFor(() => !Field<System.ComponentModel.BackgroundWorker>(form, "scanBgWorker").IsBusy);
-            Wait(100);
+            // The scan has started, ended, and its completion has run.
+            WaitFor(() => Field(form, "rootFolderX") != null && !Field<System.ComponentModel.BackgroundWorker>(form, "scanBgWorker").IsBusy
+                && !Field<LinkLabel>(form, "cancelScanLink").Visible);
         }
 
         public static object Field(object o, string name)

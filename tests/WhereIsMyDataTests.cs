@@ -190,5 +190,92 @@ namespace Tests
             Assert.Equal(new[] { f.Scan, f.Scan + "/docs/a.txt", f.Scan + "/many" }, button.Select(r => r.Split('|')[0].Trim()).OrderBy(p => p));
             Assert.Equal(101, many.Count);
         }
+
+        [Fact]
+        public void FileSaveWritesAWimdFileThatFileOpenLoads()
+        {
+            string saved = Path.Combine(f.Dir, "saved.wimd");
+            List<string> scanned = null, opened = null;
+            List<string> messages = Gui.Run(new[] { f.Scan }, delegate (Form1 form)
+            {
+                Gui.WaitForScan(form);
+                scanned = Gui.Rows(form, "fileTypeListView");
+                Gui.Field<ToolStripMenuItem>(form, "saveToolStripMenuItem").PerformClick();
+                Gui.Field<ToolStripMenuItem>(form, "openToolStripMenuItem").PerformClick();
+                opened = Gui.Rows(form, "fileTypeListView");
+            }, saved);
+            Assert.Empty(messages);
+            Assert.Equal(scanned, opened);
+            string[] lines = Fixture.ReadWimd(saved);
+            Assert.Equal(new[] { f.Scan, "Dir scan" }, lines.Take(2));
+            Assert.Contains(lines, l => l.StartsWith("Fil ") && l.EndsWith(" 10 c.log"));
+        }
+
+        [Fact]
+        public void ScanOptionScansSavesWithTheDateAndCloses()
+        {
+            List<string> messages = Gui.Run(new[] { "/SCAN", f.Scan, Path.Combine(f.Dir, "out-%date%.wimd") });
+            Assert.Empty(messages);
+            string[] lines = Fixture.ReadWimd(Path.Combine(f.Dir, "out-" + DateTime.Now.ToString("yyyy-MM-dd") + ".wimd"));
+            Assert.Equal(new[] { f.Scan, "Dir scan" }, lines.Take(2));
+            Assert.Equal("/Dir", lines.Last());
+            Assert.Contains(lines, l => l.StartsWith("Fil ") && l.EndsWith(" 3000 big.bin"));
+        }
+
+        [Fact]
+        public void ShowInExplorerStartsExplorerWithTheFolderOrSelectsTheFile()
+        {
+            // An Explorer.exe on PATH that writes down its arguments.
+            Directory.CreateDirectory(Path.Combine(f.Dir, "bin"));
+            File.WriteAllText(Path.Combine(f.Dir, "bin/Explorer.exe"), "#!/bin/sh\necho \"$@\" >> " + Path.Combine(f.Dir, "explorer.txt") + "\n");
+            f.Sh("chmod +x bin/Explorer.exe");
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", Path.Combine(f.Dir, "bin") + ":" + path);
+            try
+            {
+                Gui.Run(new[] { f.Scan }, delegate (Form1 form)
+                {
+                    Gui.WaitForScan(form);
+                    ContextMenuStrip menu = Gui.Field<ContextMenuStrip>(form, "contextMenuStrip1");
+                    TabControl tabs = Gui.Field<TabControl>(form, "tabControl1");
+                    foreach (string list in new[] { "treeListView1", "olvSearch" })
+                    {
+                        tabs.SelectedIndex = list == "olvSearch" ? 4 : 1;
+                        Gui.Field<TextBox>(form, "txtSearch").Text = "big";
+                        ListView view = Gui.Field<ListView>(form, list);
+                        view.SelectedIndices.Add(0);
+                        // The menu key opens the context menu; then its item is clicked.
+                        Gui.Call(view, "WndProc", Message.Create(view.Handle, 0x7B, view.Handle, (IntPtr)(-1)));
+                        Gui.Call(menu, "OnItemClicked", new ToolStripItemClickedEventArgs(Gui.Field<ToolStripMenuItem>(form, "toolStripOpenExplorer")));
+                        Gui.WaitFor(() => File.Exists(Path.Combine(f.Dir, "explorer.txt")) && File.ReadAllLines(Path.Combine(f.Dir, "explorer.txt")).Length == (list == "olvSearch" ? 2 : 1));
+                    }
+                });
+            }
+            finally { Environment.SetEnvironmentVariable("PATH", path); }
+            Assert.Equal(new[] { f.Scan, "/select," + f.Scan + "/big.bin" }, File.ReadAllLines(Path.Combine(f.Dir, "explorer.txt")));
+        }
+
+        [Fact]
+        public void HelpAboutShowsTheVersion()
+        {
+            List<string> messages = Gui.Run(new string[0], form => Gui.Field<ToolStripMenuItem>(form, "aboutToolStripMenuItem").PerformClick());
+            Assert.Single(messages);
+            Assert.Matches(@"^Version \d+\.\d+", messages[0]);
+        }
+
+        [Fact]
+        public void AutoCompleteCellEditorOffersTheColumnsDistinctValuesSorted()
+        {
+            List<string> extensions = null, counts = null;
+            Gui.Run(new[] { f.Scan }, delegate (Form1 form)
+            {
+                Gui.WaitForScan(form);
+                ObjectListView types = Gui.Field<ObjectListView>(form, "fileTypeListView");
+                extensions = new AutoCompleteCellEditor(types, Gui.Field<OLVColumn>(form, "ftColExt")).Items.Cast<string>().ToList();
+                counts = new AutoCompleteCellEditor(types, Gui.Field<OLVColumn>(form, "ftColCount")).Items.Cast<string>().ToList();
+            });
+            Assert.Equal(new[] { ".bin", ".log", ".txt", "<No extention>" }, extensions);
+            Assert.Equal(new[] { "1" }, counts);
+        }
     }
 }

@@ -16,6 +16,12 @@ namespace BrightIdeasSoftware
         private List<int> levels = new List<int>();
         private HashSet<object> expanded = new HashSet<object>();
 
+        public TreeListView()
+        {
+            // A click anywhere on a row selects it, not only on the name that Mono places.
+            FullRowSelect = true;
+        }
+
         public Func<object, bool> CanExpandGetter { get; set; }
         public Func<object, IEnumerable> ChildrenGetter { get; set; }
 
