@@ -79,14 +79,13 @@ namespace Tests
             List<string> messages = Gui.Run(new string[0], delegate (Form1 form)
             {
                 ToolStripMenuItem scan = Gui.Field<ToolStripMenuItem>(form, "scanToolStripMenuItem");
-                ToolStripItem root = scan.DropDownItems.Cast<ToolStripItem>().First(i => i.Text == "/");
+                ToolStripItem drive = scan.DropDownItems[1];
                 // A drive that is gone by the time it is chosen.
                 Gui.Call(form, "scanDriveToolStripMenuItem_Click", new ToolStripMenuItem(Path.Combine(f.Dir, "gone")), EventArgs.Empty);
-                root.PerformClick();
+                drive.PerformClick();
                 Gui.WaitFor(() => (status = Gui.Field<Label>(form, "statusLabel").Text) == "Scanning...");
-                root.PerformClick();
-                Assert.Equal("/", PathText(form));
-                Gui.Field<LinkLabel>(form, "cancelScanLink").Select();
+                drive.PerformClick();
+                Assert.Equal(new DirectoryInfo(drive.Text).Name, PathText(form));
                 Gui.Call(Gui.Field<LinkLabel>(form, "cancelScanLink"), "OnLinkClicked", new LinkLabelLinkClickedEventArgs(null));
                 Gui.WaitForScan(form);
                 Gui.Wait(300);
@@ -276,6 +275,19 @@ namespace Tests
             });
             Assert.Equal(new[] { ".bin", ".log", ".txt", "<No extention>" }, extensions);
             Assert.Equal(new[] { "1" }, counts);
+        }
+
+        [Fact]
+        public void SizesAndAgesAreShownInTheUnitThatFits()
+        {
+            using (Form1 form = new Form1(new string[0]))
+            {
+                long kb = 1024, tb = kb * kb * kb * kb;
+                Assert.Equal(new[] { "1023 B", "1.5 KB", "1.9 MB", "500 GB", "2.0 TB", "1500 PB" },
+                    new[] { 1023, 1536, 2000000, 500 * kb * kb * kb, 2 * tb, 1500 * tb * kb }.Select(n => (string)Gui.Call(form, "FormatFileSize", n)));
+                Assert.Equal(new[] { "1 minute", "2 hours", "1 day", "7 months", "3 years" },
+                    new[] { 1.0 / 24 / 60, 1.6 / 24, 1.2, 200, 1100 }.Select(d => (string)Gui.Call(form, "FormatFileAge", DateTime.Now.AddDays(-d))));
+            }
         }
     }
 }
