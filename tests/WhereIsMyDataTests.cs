@@ -98,16 +98,25 @@ namespace Tests
         public void ChartSegmentsShowTheirSizeAndAClickSelectsThem()
         {
             string tip = null;
+            bool shown = false;
+            long painted = 0, drawn = 0;
             List<string> path = new List<string>();
             Gui.Run(new[] { f.Scan }, delegate (Form1 form)
             {
-                Gui.WaitForScan(form);
                 PictureBox picture = Gui.Field<PictureBox>(form, "picture");
+                picture.Paint += delegate { painted = Gui.Field<DirListItem>(form, "rootFolderX")?.Length ?? -1; };
+                Gui.WaitForScan(form);
+                Gui.Wait(300);
+                drawn = painted;
+                // Without a window manager the window is never active: ShowAlways stands in for that.
+                ToolTip toolTip = Gui.Field<ToolTip>(form, "pictureToolTip");
+                toolTip.ShowAlways = true;
                 // A point in the first ring, just past 3 o'clock: the first child, docs.
                 MouseEventArgs at = new MouseEventArgs(MouseButtons.Left, 1, picture.Width / 2 + 100, picture.Height / 2 + 2, 0);
-                Gui.Call(picture, "OnMouseMove", at);
-                Gui.Wait(400);
-                tip = Gui.Field<ToolTip>(form, "pictureToolTip").GetToolTip(picture);
+                Cursor.Position = picture.PointToScreen(at.Location);
+                Gui.Wait(1500);
+                tip = toolTip.GetToolTip(picture);
+                shown = Gui.Field<Control>(toolTip, "tooltip_window").Visible;
                 Gui.Call(picture, "OnClick", at);
                 path.Add(PathText(form));
                 Gui.Field<Button>(form, "btnUp").PerformClick();
@@ -116,7 +125,10 @@ namespace Tests
                 Gui.Field<Button>(form, "btnHome").PerformClick();
                 path.Add(PathText(form));
             });
+            // The chart was drawn once the scan had ended, and the tip stays up under Mono.
+            Assert.Equal(3016, drawn);
             Assert.Equal("docs (15 B)", tip);
+            Assert.True(shown);
             Assert.Equal(new[] { "docs", "scan", "scan" }, path);
         }
 
