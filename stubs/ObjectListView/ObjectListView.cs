@@ -77,7 +77,7 @@ namespace BrightIdeasSoftware
         protected OLVListItem MakeItem(int index)
         {
             object model = rowObjects[index];
-            OLVListItem item = new OLVListItem(model);
+            OLVListItem item = new OLVListItem();
             for (int i = 0; i < Columns.Count; i++)
             {
                 OLVColumn column = (OLVColumn)Columns[i];
@@ -117,14 +117,11 @@ namespace BrightIdeasSoftware
         public void EndInit() { }
     }
 
+    /// <summary>
+    /// The row of one model object.
+    /// </summary>
     public class OLVListItem : ListViewItem
     {
-        public OLVListItem(object rowObject)
-        {
-            RowObject = rowObject;
-        }
-
-        public object RowObject { get; private set; }
     }
 
     public class OLVColumn : ColumnHeader
@@ -142,7 +139,7 @@ namespace BrightIdeasSoftware
         /// <summary>
         /// The AspectGetter's value, else that of the property or public field named AspectName.
         /// </summary>
-        public object GetValue(object model)
+        private object GetValue(object model)
         {
             if (AspectGetter != null) return AspectGetter(model);
             if (model == null || string.IsNullOrEmpty(AspectName)) return null;
