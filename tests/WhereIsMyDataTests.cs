@@ -94,6 +94,17 @@ namespace Tests
             Assert.Equal("Scanning...", status);
         }
 
+        /// <summary>
+        /// A left click as the window system delivers it, so that Mono makes the Click event's
+        /// arguments.
+        /// </summary>
+        private static void Click(Control control, Point at)
+        {
+            IntPtr position = (IntPtr)((at.Y << 16) | at.X);
+            Gui.Call(control, "WndProc", Message.Create(control.Handle, 0x201, (IntPtr)1, position));
+            Gui.Call(control, "WndProc", Message.Create(control.Handle, 0x202, IntPtr.Zero, position));
+        }
+
         [Fact]
         public void ChartSegmentsShowTheirSizeAndAClickSelectsThem()
         {
@@ -112,16 +123,16 @@ namespace Tests
                 ToolTip toolTip = Gui.Field<ToolTip>(form, "pictureToolTip");
                 toolTip.ShowAlways = true;
                 // A point in the first ring, just past 3 o'clock: the first child, docs.
-                MouseEventArgs at = new MouseEventArgs(MouseButtons.Left, 1, picture.Width / 2 + 100, picture.Height / 2 + 2, 0);
-                Cursor.Position = picture.PointToScreen(at.Location);
+                Point at = new Point(picture.Width / 2 + 100, picture.Height / 2 + 2);
+                Cursor.Position = picture.PointToScreen(at);
                 Gui.Wait(1500);
                 tip = toolTip.GetToolTip(picture);
                 shown = Gui.Field<Control>(toolTip, "tooltip_window").Visible;
-                Gui.Call(picture, "OnClick", at);
+                Click(picture, at);
                 path.Add(PathText(form));
                 Gui.Field<Button>(form, "btnUp").PerformClick();
                 path.Add(PathText(form));
-                Gui.Call(picture, "OnClick", at);
+                Click(picture, at);
                 Gui.Field<Button>(form, "btnHome").PerformClick();
                 path.Add(PathText(form));
             });
