@@ -40,10 +40,16 @@ namespace BrightIdeasSoftware
 
         public virtual void SetObjects(IEnumerable objects)
         {
-            rowObjects = new List<object>();
-            if (objects != null)
-                foreach (object o in objects) rowObjects.Add(o);
+            rowObjects = ToList(objects);
             BuildList();
+        }
+
+        protected static List<object> ToList(IEnumerable objects)
+        {
+            List<object> list = new List<object>();
+            if (objects != null)
+                foreach (object o in objects) list.Add(o);
+            return list;
         }
 
         public int GetItemCount()

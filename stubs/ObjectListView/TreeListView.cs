@@ -27,9 +27,7 @@ namespace BrightIdeasSoftware
 
         public override void SetObjects(IEnumerable objects)
         {
-            roots = new List<object>();
-            if (objects != null)
-                foreach (object o in objects) roots.Add(o);
+            roots = ToList(objects);
             RebuildAll(true);
         }
 
