@@ -52,10 +52,10 @@ namespace Tests
         /// </summary>
         public string Mono(string exe, string args)
         {
-            string mono = "mono " + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, exe) + " " + args;
+            string command = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, exe) + " " + args;
             if (Environment.UserName == "root")
-                return Run("setpriv", "--reuid=65534 --regid=65534 --clear-groups " + mono);
-            return Run("bash", "-c \"" + mono + "\"");
+                return Run("setpriv", "--reuid=65534 --regid=65534 --clear-groups mono " + command);
+            return Run("mono", command);
         }
 
         public static string[] ReadWimd(string path)
