@@ -1,10 +1,12 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Threading.Tasks;
 using TcpQServer;
 using Xunit;
 
@@ -41,12 +43,13 @@ namespace Tests
             private readonly StreamReader reader;
             public readonly string Greeting;
 
-            public Client(int port)
+            /// <summary>Connects, and reads the greeting unless told not to wait for it.</summary>
+            public Client(int port, bool waitForGreeting = true)
             {
                 tcp.ReceiveTimeout = 5000;
                 tcp.Connect(IPAddress.Loopback, port);
                 reader = new StreamReader(tcp.GetStream());
-                Greeting = reader.ReadLine();
+                if (waitForGreeting) Greeting = reader.ReadLine();
             }
 
             public string Ask(string line)
@@ -77,14 +80,17 @@ namespace Tests
         {
             Assert.Contains("Syntax error! abc is not a valid port number.\nServer is listening on port 55555", StartExe("abc"));
             int other = FreePort();
-            Assert.StartsWith("Hello 127.0.0.1:", StartExe(other.ToString(), other));
+            Assert.StartsWith("Hello 127.0.0.1:", StartExe(other.ToString(), () =>
+            {
+                using (Client c = new Client(other)) return c.Greeting;
+            }));
         }
 
         /// <summary>
-        /// Starts TcpQServer.exe and returns what it printed up to "listening", or the greeting of a
-        /// client on port.
+        /// Starts TcpQServer.exe and returns what it printed up to "listening", or what whileRunning
+        /// returns.
         /// </summary>
-        private static string StartExe(string args, int port = 0)
+        private static string StartExe(string args, Func<string> whileRunning = null)
         {
             ProcessStartInfo si = new ProcessStartInfo("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TcpQServer.exe") + " " + args);
             si.UseShellExecute = false;
@@ -95,10 +101,9 @@ namespace Tests
                 {
                     string output = "";
                     while (!output.Contains("listening")) output += p.StandardOutput.ReadLine() + "\n";
-                    if (port == 0) return output;
-                    using (Client c = new Client(port)) return c.Greeting;
+                    return whileRunning == null ? output : whileRunning();
                 }
-                finally { p.Kill(); }
+                finally { if (!p.HasExited) p.Kill(); }
             }
         }
 
@@ -172,21 +177,39 @@ namespace Tests
         }
 
         [Fact]
-        public void RefusesClientsPastMaxConnectionsAndDropsIdleOnes()
+        public void RefusesTheClientPastOneHundredAndDropsIdleOnes()
         {
-            server.MaxConnections = 1;
+            // Not every burst adds a client while the server walks its list for idle ones, so three servers take one each.
+            for (int round = 0; round < 3; round++)
+            {
+                int other = FreePort();
+                StartExe(other.ToString(), () =>
+                {
+                    List<Client> clients = new List<Client>();
+                    try
+                    {
+                        // One hundred clients connect at once, without waiting for one another's greeting.
+                        Parallel.For(0, 100, i => { Client c = new Client(other, false); lock (clients) clients.Add(c); });
+                        foreach (Client c in clients) Assert.Equal("Hello " + c.LocalEndPoint, c.Read());
+                        using (Client busy = new Client(other))
+                        {
+                            Assert.Equal("Error 001: Server busy", busy.Greeting);
+                            Assert.Null(busy.Read());
+                        }
+                    }
+                    finally
+                    {
+                        foreach (Client c in clients) c.Dispose();
+                    }
+                    return null;
+                });
+            }
             using (Client a = new Client(port))
             {
-                using (Client busy = new Client(port))
-                {
-                    Assert.Equal("Error 001: Server busy", busy.Greeting);
-                    Assert.Null(busy.Read());
-                }
                 // The first connection was last active over 60 seconds ago.
                 IList connections = (IList)typeof(TcpServer).GetField("_connections", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(server);
                 FieldInfo active = typeof(TcpConnection).GetField("active", BindingFlags.Instance | BindingFlags.NonPublic);
                 active.SetValue(connections[0], DateTime.Now.AddSeconds(-61));
-                server.MaxConnections = 2;
                 using (Client next = new Client(port))
                 {
                     Assert.Null(a.Read());

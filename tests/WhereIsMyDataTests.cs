@@ -75,7 +75,7 @@ namespace Tests
         [Fact]
         public void ScanOfADriveShowsItsStatusAndCancelStopsIt()
         {
-            string status = "";
+            string status = "", ended = null;
             List<string> messages = Gui.Run(new string[0], delegate (Form1 form)
             {
                 ToolStripMenuItem scan = Gui.Field<ToolStripMenuItem>(form, "scanToolStripMenuItem");
@@ -89,9 +89,11 @@ namespace Tests
                 Gui.Call(Gui.Field<LinkLabel>(form, "cancelScanLink"), "OnLinkClicked", new LinkLabelLinkClickedEventArgs(null));
                 Gui.WaitForScan(form);
                 Gui.Wait(300);
+                ended = Gui.Field<Label>(form, "statusLabel").Text;
             });
             Assert.Equal(new[] { "Can not find directory.", "Scan is already in progress.", "Scanning was interrupted!" }, messages);
             Assert.Equal("Scanning...", status);
+            Assert.Equal("", ended);
         }
 
         /// <summary>
@@ -282,7 +284,7 @@ namespace Tests
         {
             List<string> messages = Gui.Run(new string[0], form => Gui.Field<ToolStripMenuItem>(form, "aboutToolStripMenuItem").PerformClick());
             Assert.Single(messages);
-            Assert.Matches(@"^Version \d+\.\d+", messages[0]);
+            Assert.Equal("Version 1.0.0", messages[0]);
         }
 
         [Fact]

@@ -104,11 +104,14 @@ namespace TcpQServer
                 connection.socket.BeginReceive(connection.buffer, 0, 0, SocketFlags.None, ReceivedDataReady, connection);
             }
             List<TcpConnection> lostConns = new List<TcpConnection>();
-            foreach(TcpConnection conn in _connections)
+            lock (this)
             {
-                if(DateTime.Now.Subtract(conn.active).TotalSeconds > 60d)
+                foreach(TcpConnection conn in _connections)
                 {
-                    lostConns.Add(conn);
+                    if(DateTime.Now.Subtract(conn.active).TotalSeconds > 60d)
+                    {
+                        lostConns.Add(conn);
+                    }
                 }
             }
             foreach(TcpConnection lost in lostConns)

@@ -684,6 +684,7 @@ namespace WhereIsMyData
         private void bgScan_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             this.cancelScanLink.Visible = false;
+            this.statusLabel.Text = "";
             this.picture.Invalidate();
             UpdateListViews();
 
