@@ -79,6 +79,8 @@ namespace Tests
         public void StartsOnTheGivenPortAndKeeps55555ForANonNumericOne()
         {
             Assert.Contains("Syntax error! abc is not a valid port number.\nServer is listening on port 55555", StartExe("abc"));
+            // The port that the in-process server holds.
+            Assert.Equal("Starting server...\nError! Can not listen on port " + port + ".\n", StartExe(port.ToString()));
             int other = FreePort();
             Assert.StartsWith("Hello 127.0.0.1:", StartExe(other.ToString(), () =>
             {
@@ -87,8 +89,8 @@ namespace Tests
         }
 
         /// <summary>
-        /// Starts TcpQServer.exe and returns what it printed up to "listening", or what whileRunning
-        /// returns.
+        /// Starts TcpQServer.exe and returns what it printed up to "listening" or its end, or what
+        /// whileRunning returns.
         /// </summary>
         private static string StartExe(string args, Func<string> whileRunning = null)
         {
@@ -99,8 +101,8 @@ namespace Tests
             {
                 try
                 {
-                    string output = "";
-                    while (!output.Contains("listening")) output += p.StandardOutput.ReadLine() + "\n";
+                    string output = "", line;
+                    while (!output.Contains("listening") && (line = p.StandardOutput.ReadLine()) != null) output += line + "\n";
                     return whileRunning == null ? output : whileRunning();
                 }
                 finally { if (!p.HasExited) p.Kill(); }
@@ -116,6 +118,9 @@ namespace Tests
                 Assert.Equal("hello world", c.Ask("hello world"));
                 Assert.Equal("OK", c.Ask("repeat 3"));
                 Assert.Equal("ababab", c.Ask("ab"));
+                // Two lines that arrive in one read are both answered.
+                Assert.Equal("OK", c.Ask("REPEAT 2\r\ncc"));
+                Assert.Equal("cccc", c.Read());
             }
         }
 
@@ -165,6 +170,36 @@ namespace Tests
                 Assert.Null(b.Read());
                 Assert.Equal(1, server.CurrentConnections);
             }
+        }
+
+        [Fact]
+        public void KeepsServingWhenClientsResetRightAfterConnectingOrAsking()
+        {
+            int other = FreePort();
+            Assert.StartsWith("Hello ", StartExe(other.ToString(), () =>
+            {
+                for (int i = 0; i < 200; i++)
+                {
+                    TcpClient reset = new TcpClient();
+                    reset.LingerState = new LingerOption(true, 0);
+                    reset.Connect(IPAddress.Loopback, other);
+                    if (i % 2 == 1)
+                    {
+                        // Gone while its request is answered.
+                        reset.GetStream().Read(new byte[100], 0, 100);
+                        reset.GetStream().Write(System.Text.Encoding.ASCII.GetBytes("RANDOM 2048\r\n"), 0, 13);
+                    }
+                    else
+                    {
+                        // Gone before, or while, it is greeted.
+                        Stopwatch wait = Stopwatch.StartNew();
+                        while (wait.Elapsed.TotalMilliseconds < i % 20 / 10.0) { }
+                    }
+                    reset.Close();
+                }
+                System.Threading.Thread.Sleep(500);
+                using (Client c = new Client(other)) return c.Greeting;
+            }));
         }
 
         [Fact]

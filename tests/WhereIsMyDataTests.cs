@@ -75,6 +75,7 @@ namespace Tests
         [Fact]
         public void ScanOfADriveShowsItsStatusAndCancelStopsIt()
         {
+            f.Mono("WimdScan.exe", "scan scan.wimd");
             string status = "", ended = null;
             List<string> messages = Gui.Run(new string[0], delegate (Form1 form)
             {
@@ -85,13 +86,15 @@ namespace Tests
                 drive.PerformClick();
                 Gui.WaitFor(() => (status = Gui.Field<Label>(form, "statusLabel").Text) == "Scanning...");
                 drive.PerformClick();
+                // A file is not opened over the scan.
+                Gui.Field<ToolStripMenuItem>(form, "openToolStripMenuItem").PerformClick();
                 Assert.Equal(new DirectoryInfo(drive.Text).Name, PathText(form));
                 Gui.Call(Gui.Field<LinkLabel>(form, "cancelScanLink"), "OnLinkClicked", new LinkLabelLinkClickedEventArgs(null));
                 Gui.WaitForScan(form);
                 Gui.Wait(300);
                 ended = Gui.Field<Label>(form, "statusLabel").Text;
-            });
-            Assert.Equal(new[] { "Can not find directory.", "Scan is already in progress.", "Scanning was interrupted!" }, messages);
+            }, Path.Combine(f.Dir, "scan.wimd"));
+            Assert.Equal(new[] { "Can not find directory.", "Scan is already in progress.", "Scan is already in progress.", "Scanning was interrupted!" }, messages);
             Assert.Equal("Scanning...", status);
             Assert.Equal("", ended);
         }

@@ -23,7 +23,11 @@ namespace TcpQServer
                     port = x;
             }
             server = new TcpServer(port);
-            server.Start();
+            if (!server.Start())
+            {
+                Console.WriteLine("Error! Can not listen on port {0}.", port);
+                return;
+            }
             Console.WriteLine("Server is listening on port {0}", port);
             
             Console.CancelKeyPress += (sender, e) =>

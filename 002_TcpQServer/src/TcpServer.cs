@@ -66,27 +66,35 @@ namespace TcpQServer
             {
                 if (_listener == null) return;
                 Socket s = _listener.EndAccept(ar);
-                if (_connections.Count >= _maxConnections)
+                // A client that is gone again before it is served is only closed.
+                try
                 {
-                    // Too many Connections, go away!
-                    string msg = "Error 001: Server busy";
-                    s.Send(Encoding.Default.GetBytes(msg), 0, msg.Length, SocketFlags.None);
-                    s.Shutdown(SocketShutdown.Both);
-                    s.Close();
+                    if (_connections.Count >= _maxConnections)
+                    {
+                        // Too many Connections, go away!
+                        string msg = "Error 001: Server busy";
+                        s.Send(Encoding.Default.GetBytes(msg), 0, msg.Length, SocketFlags.None);
+                        s.Shutdown(SocketShutdown.Both);
+                        s.Close();
+                    }
+                    else
+                    {
+                        // Great, let's serve it.
+                        TcpConnection tc = new TcpConnection();
+                        tc.socket = s;
+                        tc.server = this;
+                        tc.buffer = new byte[4]; //We don't care need no stinking buffers!
+                        tc.data = "";
+                        tc.active = DateTime.Now;
+                        tc.name = s.RemoteEndPoint.ToString();
+                        _connections.Add(tc);
+                        // Queue a new work item.
+                        ThreadPool.QueueUserWorkItem(AcceptConnection, tc);
+                    }
                 }
-                else
+                catch
                 {
-                    // Great, let's serve it.
-                    TcpConnection tc = new TcpConnection();
-                    tc.socket = s;
-                    tc.server = this;
-                    tc.buffer = new byte[4]; //We don't care need no stinking buffers!
-                    tc.data = "";
-                    tc.active = DateTime.Now;
-                    tc.name = s.RemoteEndPoint.ToString();
-                    _connections.Add(tc);
-                    // Queue a new work item.
-                    ThreadPool.QueueUserWorkItem(AcceptConnection, tc);
+                    s.Close();
                 }
                 // Accept NEXT connection.
                 _listener.BeginAccept(ConnectionReady, null);
@@ -98,7 +106,15 @@ namespace TcpQServer
             Console.WriteLine("New connection from {0}. ", connection.name);
             string msg = string.Format("Hello {0}\r\n", connection.name);
             byte[] buff = Encoding.Default.GetBytes(msg);
-            connection.socket.Send(buff);
+            try
+            {
+                connection.socket.Send(buff);
+            }
+            catch
+            {
+                DropConnection(connection);
+                return;
+            }
             if(connection.socket.Connected)
             {
                 connection.socket.BeginReceive(connection.buffer, 0, 0, SocketFlags.None, ReceivedDataReady, connection);
@@ -145,8 +161,10 @@ namespace TcpQServer
             {
                 connection.data += Encoding.Default.GetString(buffer, 0, size);
                 int idx = connection.data.IndexOf('\n');
-                if (idx >= 0)
+                // Each whole line is answered; the rest waits for the next read.
+                while (idx >= 0)
                 {
+                    string rest = connection.data.Substring(idx + 1);
                     connection.data = connection.data.Substring(0, idx).Replace("\r", "");
                     string snd = "";
                     if (connection.data.ToUpper() == "BYE")
@@ -231,8 +249,17 @@ namespace TcpQServer
                     }
                     snd = snd + "\r\n";
                     byte[] data = Encoding.Default.GetBytes(snd);
-                    connection.socket.Send(data, 0, data.Length, SocketFlags.None);
-                    connection.data = "";
+                    try
+                    {
+                        connection.socket.Send(data, 0, data.Length, SocketFlags.None);
+                    }
+                    catch
+                    {
+                        DropConnection(connection);
+                        return;
+                    }
+                    connection.data = rest;
+                    idx = connection.data.IndexOf('\n');
                 }
             }
             if (connection.socket.Connected)

@@ -307,6 +307,9 @@ namespace WhereIsMyData
                 centerFormat.LineAlignment = StringAlignment.Center;
                 string centerText = FormatFileSize(selectedFolder.Length);
                 g.DrawString(centerText, centerFont, Brushes.Black, center, centerFormat);
+                pen.Dispose();
+                centerFont.Dispose();
+                centerFormat.Dispose();
             }
         }
 
@@ -362,6 +365,8 @@ namespace WhereIsMyData
                 g.FillPie(brush, rec, startAngle, sweepAngle);
                 g.DrawPie(pen, rec, startAngle, sweepAngle);
             }
+            brush.Dispose();
+            pen.Dispose();
         }
 
         /// <summary>
@@ -729,19 +734,25 @@ namespace WhereIsMyData
             FileStream fs = File.Create(path);
             GZipStream gz = new GZipStream(fs, CompressionMode.Compress);
             StreamWriter writer = new StreamWriter(gz);
+            try
+            {
+                // First line is original scan path
+                writer.WriteLine(scanPath);
 
-            // First line is original scan path
-            writer.WriteLine(scanPath);
-
-            // Save data
-            SaveFileRecursive(writer, rootFolderX);
-
-            // Close
-            writer.Close();
-            gz.Close();
-            fs.Close();
-            statusLabel.Text = "";
-            this.Cursor = Cursors.Default;
+                // Save data
+                SaveFileRecursive(writer, rootFolderX);
+            }
+            finally
+            {
+                // The status and cursor come back first: a full disk only fails when the writer
+                // closes.
+                statusLabel.Text = "";
+                this.Cursor = Cursors.Default;
+                // Close
+                writer.Close();
+                gz.Close();
+                fs.Close();
+            }
         }
 
         private void SaveFileRecursive(StreamWriter sw, DirListItem d)
@@ -769,6 +780,12 @@ namespace WhereIsMyData
 
         private void LoadFile(string path)
         {
+            // The worker fills the lists that a load clears, so no file is loaded during a scan.
+            if (this.scanBgWorker.IsBusy)
+            {
+                MessageBox.Show("Scan is already in progress.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
             ClearListViews();
 
             // Load data
@@ -781,54 +798,59 @@ namespace WhereIsMyData
             FileStream fs = File.OpenRead(path);
             GZipStream gz = new GZipStream(fs, CompressionMode.Decompress);
             StreamReader reader = new StreamReader(gz);
-
-            // First line is original scan path
-            scanPath = reader.ReadLine();
-
-            // 2md line is the first Dir
-            string line = reader.ReadLine();
-            // The second line must be the root "Dir " line; the first four characters hold the
-            // tag.
-            DirListDir dRoot = new DirListDir(line.Substring(4));
-
-            // Then recevice all other lines
-            DirListDir dParent = dRoot;
-            while (!reader.EndOfStream)
+            DirListDir dRoot;
+            try
             {
-                line = reader.ReadLine();
+                // First line is original scan path
+                scanPath = reader.ReadLine();
 
-                // Judging by the branches below: null means "/Dir", which closes the current
-                // folder; the parent itself means an "Err" line; a new folder is descended into; a
-                // file is added to the current folder.
-                DirListItem d = dParent.NewChildItem(line);
+                // 2md line is the first Dir
+                string line = reader.ReadLine();
+                // The second line must be the root "Dir " line; the first four characters hold the
+                // tag.
+                dRoot = new DirListDir(line.Substring(4));
 
-                if (d == null)
+                // Then recevice all other lines
+                DirListDir dParent = dRoot;
+                while (!reader.EndOfStream)
                 {
-                    // Closes the folder's range the same way the scanner does, so loaded and
-                    // scanned trees look the same.
-                    dParent.MoveEnd(dParent.End);
-                    dParent.CalculateLastWriteTime(ignoreDirs, ignoreFiles);
-                    dParent = dParent.Parent;
-                }
-                else if (d == dParent)
-                {
-                    errors.Add(dParent);
-                }
-                else if (d is DirListDir)
-                {
-                    dParent = (DirListDir)d;
-                }
-                else if (d is DirListFile)
-                {
-                    fileTypes.Add((DirListFile)d);
+                    line = reader.ReadLine();
+
+                    // Judging by the branches below: null means "/Dir", which closes the current
+                    // folder; the parent itself means an "Err" line; a new folder is descended into; a
+                    // file is added to the current folder.
+                    DirListItem d = dParent.NewChildItem(line);
+
+                    if (d == null)
+                    {
+                        // Closes the folder's range the same way the scanner does, so loaded and
+                        // scanned trees look the same.
+                        dParent.MoveEnd(dParent.End);
+                        dParent.CalculateLastWriteTime(ignoreDirs, ignoreFiles);
+                        dParent = dParent.Parent;
+                    }
+                    else if (d == dParent)
+                    {
+                        errors.Add(dParent);
+                    }
+                    else if (d is DirListDir)
+                    {
+                        dParent = (DirListDir)d;
+                    }
+                    else if (d is DirListFile)
+                    {
+                        fileTypes.Add((DirListFile)d);
+                    }
                 }
             }
-
-            reader.Close();
-            gz.Close();
-            fs.Close();
-            this.Cursor = Cursors.Default;
-            statusLabel.Text = "";
+            finally
+            {
+                reader.Close();
+                gz.Close();
+                fs.Close();
+                this.Cursor = Cursors.Default;
+                statusLabel.Text = "";
+            }
             rootFolderX = dRoot;
             SelectDirListItem(dRoot);
 
