@@ -105,7 +105,7 @@ namespace Tests
                     while (!output.Contains("listening") && (line = p.StandardOutput.ReadLine()) != null) output += line + "\n";
                     return whileRunning == null ? output : whileRunning();
                 }
-                finally { if (!p.HasExited) p.Kill(); }
+                finally { try { if (!p.HasExited) p.Kill(); } catch (InvalidOperationException) { } catch (System.ComponentModel.Win32Exception) { } }
             }
         }
 
