@@ -104,7 +104,7 @@ namespace Tests
         public static void WaitForScan(Form1 form)
         {
             // The scan has started, ended, and its completion has run.
-            WaitFor(() => Field(form, "rootFolderX") != null && !Field<System.ComponentModel.BackgroundWorker>(form, "scanBgWorker").IsBusy
+            WaitFor(() => Field(form, "rootFolder") != null && !Field<System.ComponentModel.BackgroundWorker>(form, "scanBgWorker").IsBusy
                 && !Field<LinkLabel>(form, "cancelScanLink").Visible);
         }
 

@@ -120,7 +120,7 @@ namespace Tests
             Gui.Run(new[] { f.Scan }, delegate (Form1 form)
             {
                 PictureBox picture = Gui.Field<PictureBox>(form, "picture");
-                picture.Paint += delegate { painted = Gui.Field<DirListItem>(form, "rootFolderX")?.Length ?? -1; };
+                picture.Paint += delegate { painted = Gui.Field<DirListItem>(form, "rootFolder")?.Length ?? -1; };
                 Gui.WaitForScan(form);
                 Gui.Wait(300);
                 drawn = painted;

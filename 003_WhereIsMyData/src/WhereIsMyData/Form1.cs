@@ -19,7 +19,7 @@ namespace WhereIsMyData
 
         // Functional stuff
         string scanPath = "";
-        DirListDir rootFolderX;
+        DirListDir rootFolder;
         DirListItem selectedFolder;
         List<DirListItem> errors = new List<DirListItem>();
         FileTypes fileTypes = new FileTypes();
@@ -239,7 +239,7 @@ namespace WhereIsMyData
 
         private void btnHome_Click(object sender, EventArgs e)
         {
-            SelectDirListItem(rootFolderX);
+            SelectDirListItem(rootFolder);
         }
 
         private void browseToolStripMenuItem_Click(object sender, EventArgs e)
@@ -593,8 +593,8 @@ namespace WhereIsMyData
             // A new root is created and selected before the worker starts, so painting shows the
             // scan as it grows.
             DirectoryInfo d = new DirectoryInfo(path);
-            this.rootFolderX = new DirListDir(d.Name);
-            SelectDirListItem(this.rootFolderX);
+            this.rootFolder = new DirListDir(d.Name);
+            SelectDirListItem(this.rootFolder);
             scanPath = path;
 
             // Lists are cleared after the new root is selected, so the tree shows the empty new
@@ -609,10 +609,10 @@ namespace WhereIsMyData
         {
             BackgroundWorker w = (BackgroundWorker)sender;
             DirectoryInfo d = new DirectoryInfo(scanPath);
-            // The worker reads scanPath and rootFolderX, so both must be set before
+            // The worker reads scanPath and rootFolder, so both must be set before
             // RunWorkerAsync.
-            w.ReportProgress(0, rootFolderX);
-            this.bgScan_ScanRecursice(w, d, this.rootFolderX);
+            w.ReportProgress(0, rootFolder);
+            this.bgScan_ScanRecursice(w, d, this.rootFolder);
 
             if (w.CancellationPending)
             {
@@ -740,7 +740,7 @@ namespace WhereIsMyData
                 writer.WriteLine(scanPath);
 
                 // Save data
-                SaveFileRecursive(writer, rootFolderX);
+                SaveFileRecursive(writer, rootFolder);
             }
             finally
             {
@@ -851,7 +851,7 @@ namespace WhereIsMyData
                 this.Cursor = Cursors.Default;
                 statusLabel.Text = "";
             }
-            rootFolderX = dRoot;
+            rootFolder = dRoot;
             SelectDirListItem(dRoot);
 
             UpdateListViews();
@@ -965,7 +965,7 @@ namespace WhereIsMyData
         private void btnSearch_Click(object sender, EventArgs e)
         {
             searchResults.Clear();
-            SearchRecursive(this.txtSearch.Text.ToLower(), rootFolderX);
+            SearchRecursive(this.txtSearch.Text.ToLower(), rootFolder);
             this.olvSearch.SetObjects(searchResults);
         }
 
@@ -994,7 +994,7 @@ namespace WhereIsMyData
             if (this.txtSearch.Text.Length > 2)
             {
                 searchResults.Clear();
-                SearchRecursive(this.txtSearch.Text.ToLower(), rootFolderX);
+                SearchRecursive(this.txtSearch.Text.ToLower(), rootFolder);
                 this.olvSearch.SetObjects(searchResults);
             }
         }
