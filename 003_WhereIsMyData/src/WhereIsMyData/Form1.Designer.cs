@@ -33,7 +33,7 @@ namespace WhereIsMyData
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Form1));
             this.btnHome = new System.Windows.Forms.Button();
             this.btnUp = new System.Windows.Forms.Button();
-            this.hooverTimer = new System.Windows.Forms.Timer(this.components);
+            this.hoverTimer = new System.Windows.Forms.Timer(this.components);
             this.menuStrip1 = new System.Windows.Forms.MenuStrip();
             this.fileToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.openToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -113,10 +113,10 @@ namespace WhereIsMyData
             this.btnUp.UseVisualStyleBackColor = true;
             this.btnUp.Click += new System.EventHandler(this.btnUp_Click);
             // 
-            // hooverTimer
+            // hoverTimer
             // 
-            this.hooverTimer.Enabled = true;
-            this.hooverTimer.Tick += new System.EventHandler(this.hooverTimer_Tick);
+            this.hoverTimer.Enabled = true;
+            this.hoverTimer.Tick += new System.EventHandler(this.hoverTimer_Tick);
             // 
             // menuStrip1
             // 
@@ -589,7 +589,7 @@ namespace WhereIsMyData
         /// Ticks every 100 ms by default; Hover runs only after the mouse has stayed still for a
         /// tick.
         /// </summary>
-        private System.Windows.Forms.Timer hooverTimer;
+        private System.Windows.Forms.Timer hoverTimer;
         private System.Windows.Forms.MenuStrip menuStrip1;
         private System.Windows.Forms.ToolStripMenuItem scanToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem browseToolStripMenuItem;

@@ -465,9 +465,9 @@ namespace WhereIsMyData
             mouseY = e.Y;
         }
 
-        private void hooverTimer_Tick(object sender, EventArgs e)
+        private void hoverTimer_Tick(object sender, EventArgs e)
         {
-            // Hoover
+            // Hover
             if (mouseX == mouseHoverX && mouseY == mouseHoverY)
                 Hover();
 
