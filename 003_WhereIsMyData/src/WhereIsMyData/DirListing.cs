@@ -131,7 +131,7 @@ namespace WhereIsMyData
         /// name, and an ignored directory hides its whole subtree. On a tie the first child seen is
         /// kept.
         /// </summary>
-        public void CalculateLastWriteTime(string[] ignoreDirs, string[] igoreFiles)
+        public void CalculateLastWriteTime(string[] ignoreDirs, string[] ignoreFiles)
         {
             lastWriteFile = null;
 
@@ -164,7 +164,7 @@ namespace WhereIsMyData
                 {
                     // check if file should be ignored
                     bool breakout = false;
-                    foreach (string itr in igoreFiles)
+                    foreach (string itr in ignoreFiles)
                     {
                         Regex reg = new Regex(itr);
                         if (reg.IsMatch(i.Name))

@@ -612,7 +612,7 @@ namespace WhereIsMyData
             // The worker reads scanPath and rootFolder, so both must be set before
             // RunWorkerAsync.
             w.ReportProgress(0, rootFolder);
-            this.bgScan_ScanRecursice(w, d, this.rootFolder);
+            this.bgScan_ScanRecursive(w, d, this.rootFolder);
 
             if (w.CancellationPending)
             {
@@ -626,7 +626,7 @@ namespace WhereIsMyData
             this.picture.Invalidate();
         }
 
-        private void bgScan_ScanRecursice(BackgroundWorker bw, DirectoryInfo di, DirListDir parent)
+        private void bgScan_ScanRecursive(BackgroundWorker bw, DirectoryInfo di, DirListDir parent)
         {
             if (bw.CancellationPending) return;
             // Progress is reported at most every 0.2 seconds, because each report repaints the
@@ -651,7 +651,7 @@ namespace WhereIsMyData
                         // Folders are added before files, so a folder's byte range comes before
                         // its files' ranges in the parent.
                         DirListDir newDir = parent.NewChildDirectory(sub);
-                        bgScan_ScanRecursice(bw, sub, newDir);
+                        bgScan_ScanRecursive(bw, sub, newDir);
                     }
                 }
 
