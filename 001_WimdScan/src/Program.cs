@@ -81,7 +81,7 @@ namespace WimdScan
 
             // Status goes to the console at most once every 10 seconds; LastStatusUpdate starts at
             // MinValue so the first directory prints at once.
-            if ((DateTime.Now.Subtract(LastStatusUpdate).TotalSeconds > 10)) 
+            if (DateTime.Now.Subtract(LastStatusUpdate).TotalSeconds > 10)
             {
                 PrintStatus();
                 LastStatusUpdate = DateTime.Now;

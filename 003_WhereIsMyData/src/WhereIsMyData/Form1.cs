@@ -138,7 +138,7 @@ namespace WhereIsMyData
                 if (ln == 0)
                     return "";
                 else
-                    return FormatFileSize((long)x);
+                    return FormatFileSize(ln);
             };
 
             // File age to string
@@ -190,7 +190,7 @@ namespace WhereIsMyData
                 if (ln == 0)
                     return "";
                 else
-                    return FormatFileSize((long)x);
+                    return FormatFileSize(ln);
             };
 
             // From command line args
@@ -318,7 +318,7 @@ namespace WhereIsMyData
             // Angles are the share of the selected item's byte range: a child starting 25 bytes
             // into a 100-byte folder and 50 bytes long spans 90 to 270 degrees.
             float startAngle = 360f * (d.Start - root.Start) / root.Length;
-            float sweepAngle = 360f * (d.Length) / root.Length;
+            float sweepAngle = 360f * d.Length / root.Length;
             int r = Radius(level);
 
             // Rings beyond about 1.44 times the larger half-size lie past the control's corners
@@ -351,7 +351,7 @@ namespace WhereIsMyData
             SolidBrush brush = new SolidBrush(colors[type]);
             Rectangle rec = new Rectangle(origoX - r, origoY - r, 2 * r, 2 * r);
             Pen pen = new Pen(Color.Black, 1);
-            if ((d is DirListFile)) pen.Color = Color.White;
+            if (d is DirListFile) pen.Color = Color.White;
 
             // An item that fills the whole selected range is drawn as a full circle, because a
             // 360-degree pie would leave a radial seam.
@@ -816,9 +816,9 @@ namespace WhereIsMyData
                 {
                     line = reader.ReadLine();
 
-                    // Judging by the branches below: null means "/Dir", which closes the current
-                    // folder; the parent itself means an "Err" line; a new folder is descended into; a
-                    // file is added to the current folder.
+                    // Null means "/Dir", which closes the current folder; the parent itself means
+                    // an "Err" line; a new folder is descended into; a file is added to the current
+                    // folder.
                     DirListItem d = dParent.NewChildItem(line);
 
                     if (d == null)
